@@ -58,15 +58,15 @@ function answer(message, connectionId) {
     // OP_MSG: flag bits, then sections: kind 0 is the command, kind 1 a named run of documents.
     let command;
     const sections = {};
-    for (let offset = 20; offset < message.length; offset += 1 + message.readInt32LE(offset + 1)) {
+    for (let offset = 20, end; offset < message.length; offset = end) {
+      end = offset + 1 + message.readInt32LE(offset + 1);
       if (message[offset] === 0) {
         command = documentAt(message, offset + 1);
-        continue;
+      } else {
+        const nul = message.indexOf(0, offset + 5);
+        const documents = (sections[message.toString('utf8', offset + 5, nul)] = []);
+        for (let at = nul + 1; at < end; at += message.readInt32LE(at)) documents.push(documentAt(message, at));
       }
-      const end = offset + 1 + message.readInt32LE(offset + 1);
-      const nul = message.indexOf(0, offset + 5);
-      const documents = (sections[message.toString('utf8', offset + 5, nul)] = []);
-      for (let at = nul + 1; at < end; at += message.readInt32LE(at)) documents.push(documentAt(message, at));
     }
     body = Buffer.concat([Buffer.alloc(5), serialize(run(command, sections, connectionId))]);
   }
