@@ -22,6 +22,6 @@ public class SirenRepresentation
     public long[] Responsible { get; set; }
     public override string ToString()
     {
-        return Id + " test " + OwnerId + " " +  Listener + " " + Responsible ;
+        return Id + " test " + OwnerId + " " +  string.Join(",", Listener ?? new long[0]) + " " + string.Join(",", Responsible ?? new long[0]) ;
     }
 }

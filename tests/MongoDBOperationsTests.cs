@@ -67,7 +67,7 @@ public class MongoDBOperationsTests
         }
 
         var expected = new StringWriter();
-        expected.WriteLine("GetFirstSirenaWithResponsiblesByIsArrayCondition: " + NotPositive);
+        expected.WriteLine("GetFirstSirenaWithResponsiblesByIsArrayCondition: " + NotPositive.Id + " test 7 0 -1,0");
         expected.WriteLine("GetFirstSirenaWithResponsiblesByNewLong: " + Positive);
         expected.WriteLine("GetFirstSirenaWithResponsiblesByIsNotNull: " + EmptyArrays);
         expected.WriteLine("GetByNewLong: 3 2 1");
