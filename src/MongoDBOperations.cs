@@ -115,7 +115,7 @@ public partial class MongoDBOperations
     /// <summary>
     /// Statistics using only the not-null test, so records with empty arrays are counted too.
     /// </summary>
-    public async Task<UserStatistics> GetByIsNull(long userId)
+    public async Task<UserStatistics> GetByIsNotNull(long userId)
     {
         var filter = Builders<SirenRepresentation>.Filter.Eq(x => x.OwnerId, userId);
         var search = await _mongoDb.GetCollection<SirenRepresentation>("SirenaRepresentation")

@@ -15,6 +15,6 @@ internal class Program
         Console.WriteLine("GetFirstSirenaWithResponsiblesByIsNotNull: " + await operations.GetFirstSirenaWithResponsiblesByIsNotNull());
         Console.WriteLine("GetByNewLong: " + await operations.GetByNewLong(userId));
         Console.WriteLine("GetByIsArray: " + await operations.GetByIsArray(userId));
-        Console.WriteLine("GetByIsNull: " + await operations.GetByIsNull(userId));
+        Console.WriteLine("GetByIsNotNull: " + await operations.GetByIsNotNull(userId));
     }
 }

@@ -47,7 +47,7 @@ public class MongoDBOperationsTests
         var operations = new MongoDBOperations(await Seed(Records));
         Assert.Equal("3 2 1", (await operations.GetByNewLong(5)).ToString());
         Assert.Equal("3 3 2", (await operations.GetByIsArray(5)).ToString());
-        Assert.Equal("3 4 3", (await operations.GetByIsNull(5)).ToString());
+        Assert.Equal("3 4 3", (await operations.GetByIsNotNull(5)).ToString());
     }
 
     [Fact]
@@ -72,7 +72,7 @@ public class MongoDBOperationsTests
         expected.WriteLine("GetFirstSirenaWithResponsiblesByIsNotNull: " + EmptyArrays);
         expected.WriteLine("GetByNewLong: 3 2 1");
         expected.WriteLine("GetByIsArray: 3 3 2");
-        expected.WriteLine("GetByIsNull: 3 4 3");
+        expected.WriteLine("GetByIsNotNull: 3 4 3");
         Assert.Equal(expected.ToString(), output.ToString());
     }
 }
