@@ -13,8 +13,7 @@ public partial class MongoDBOperations
         var filter = Builders<SirenRepresentation>.Filter.Not(Builders<SirenRepresentation>.Filter.Eq(x => x.Responsible, null))
                                                         & Builders<SirenRepresentation>.Filter.SizeGt(x => x.Responsible, 0);
         // Returns null when no record matches.
-        var rep = await collection.Find(filter).Limit(1).FirstOrDefaultAsync();
-        return rep;
+        return await collection.Find(filter).Limit(1).FirstOrDefaultAsync();
     }
 
     public async Task<SirenRepresentation> GetFirstSirenaWithResponsiblesByNewLong()
@@ -24,20 +23,16 @@ public partial class MongoDBOperations
         // one holding only zeros or negatives does not match.
         var filter = Builders<SirenRepresentation>.Filter.Not(Builders<SirenRepresentation>.Filter.Eq(x => x.Responsible, null))
                                                         & new BsonDocument("responsible", new BsonDocument("$gt", 0));
-        var rep = await _mongoDb.GetCollection<SirenRepresentation>("SirenaRepresentation")
+        return await _mongoDb.GetCollection<SirenRepresentation>("SirenaRepresentation")
               .Find(filter).FirstOrDefaultAsync();
-
-        return rep;
     }
 
     public async Task<SirenRepresentation> GetFirstSirenaWithResponsiblesByIsNotNull()
     {
         // Only a null or missing field is excluded; a record whose array is empty still matches.
         var filter = Builders<SirenRepresentation>.Filter.Not(Builders<SirenRepresentation>.Filter.Eq(x => x.Responsible, null));
-        var rep = await _mongoDb.GetCollection<SirenRepresentation>("SirenaRepresentation")
+        return await _mongoDb.GetCollection<SirenRepresentation>("SirenaRepresentation")
               .Find(filter).FirstOrDefaultAsync();
-
-        return rep;
     }
 
     /// <summary>
@@ -67,14 +62,12 @@ public partial class MongoDBOperations
              .Find(filter)
              .ToListAsync();
 
-        var result = new UserStatistics
+        return new UserStatistics
         {
             SirenasCount = search.Count,
             Subscriptions = search2.Count,
             Responsible = search3.Count
         };
-
-        return result;
     }
 
     /// <summary>
@@ -102,14 +95,12 @@ public partial class MongoDBOperations
              .Find(filter)
              .ToListAsync();
 
-        var result = new UserStatistics
+        return new UserStatistics
         {
             SirenasCount = search.Count,
             Subscriptions = search2.Count,
             Responsible = search3.Count
         };
-
-        return result;
     }
 
     /// <summary>
@@ -135,13 +126,11 @@ public partial class MongoDBOperations
              .Find(filter)
              .ToListAsync();
 
-        var result = new UserStatistics
+        return new UserStatistics
         {
             SirenasCount = search.Count,
             Subscriptions = search2.Count,
             Responsible = search3.Count
         };
-
-        return result;
     }
 }
